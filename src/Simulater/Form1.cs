@@ -43,11 +43,7 @@ namespace Simulater
 
         private float BPM = 100;
         private System.Media.SoundPlayer audio;
-        /// <summary>
-        /// There is a fixed capacity of 300. A chart with more note lines runs past the end of the
-        /// array while loading.
-        /// </summary>
-        private Note[] Notes = new Note[300];
+        private Note[] Notes;
         private float time;
         private int CurrentSongNoteNum = 0;
         private int AllowedDistance = 90;
@@ -85,6 +81,7 @@ namespace Simulater
                 SongName = file2.ReadLine();
             }
             audio = new System.Media.SoundPlayer(AudioName + ".wav");
+            Notes = new Note[File.ReadAllLines(SongName + ".txt").Length];
             using (StreamReader file = new StreamReader(SongName + ".txt"))
             {
                 // The first line selects the format. Type 0 gives positions as measure, note and
@@ -164,7 +161,7 @@ namespace Simulater
                         Notes[i].id = i;
                         if (mode == 0)
                         {
-                            BPM = float.Parse(numbers[6]);
+                            BPM = float.Parse(numbers[4]);
                         }
                         else
                         {
