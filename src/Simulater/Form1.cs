@@ -54,7 +54,7 @@ namespace Simulater
         private float SlideNoteSize = 80;
         private float SlideNoteRadius = 40;
 
-        float start;
+        int start;
         float AnticipateTime = 1.5f;
         /// <summary>
         /// The images are loaded from the working directory when the form is built, before the
@@ -223,10 +223,10 @@ namespace Simulater
                     // radius is 0.75 × 40 / 1.5 = 20.
                     float rad = (float)((AnticipateTime - (note.appear_time - time)) * ((float)SimpleNoteRadius / AnticipateTime));
                     float x = note.x - rad, y = note.y - rad, wid = (float)(rad * 2), hei = (float)(rad * 2);
-                    e.Graphics.DrawArc(new Pen(Color.Yellow, 3), note.x - SimpleNoteRadius, note.y - SimpleNoteRadius, (float)SimpleNoteSize, (float)SimpleNoteSize, 0, 360);
+                    using (Pen pen = new Pen(Color.Yellow, 3)) e.Graphics.DrawArc(pen, note.x - SimpleNoteRadius, note.y - SimpleNoteRadius, (float)SimpleNoteSize, (float)SimpleNoteSize, 0, 360);
                     // At the first instant the radius is 0, so this skips drawing an arc of zero
                     // size.
-                    if (wid != 0 && hei != 0) e.Graphics.DrawArc(new Pen(Color.Red, 3), x, y, wid, hei, 0, 360);
+                    if (wid != 0 && hei != 0) using (Pen pen = new Pen(Color.Red, 3)) e.Graphics.DrawArc(pen, x, y, wid, hei, 0, 360);
                 }
                 else
                 {
@@ -242,8 +242,8 @@ namespace Simulater
                     float rad = (float)((AnticipateTime - (note.appear_time - time)) * ((float)(HoldNoteSize / 2) / AnticipateTime));
                     float x = note.x - rad, y = note.y - rad, wid = rad * 2, hei = rad * 2;
 
-                    e.Graphics.DrawArc(new Pen(Color.GreenYellow, 3), note.x - HoldNoteSize / 2, note.y - HoldNoteSize / 2, HoldNoteSize, HoldNoteSize, 0, 360);
-                    if (wid != 0 && hei != 0) e.Graphics.DrawArc(new Pen(Color.Gold, 3), x, y, wid, hei, 0, 360);
+                    using (Pen pen = new Pen(Color.GreenYellow, 3)) e.Graphics.DrawArc(pen, note.x - HoldNoteSize / 2, note.y - HoldNoteSize / 2, HoldNoteSize, HoldNoteSize, 0, 360);
+                    if (wid != 0 && hei != 0) using (Pen pen = new Pen(Color.Gold, 3)) e.Graphics.DrawArc(pen, x, y, wid, hei, 0, 360);
 
                 }
                 else // 옆으로 원 그리면서 차오르는것
@@ -265,8 +265,8 @@ namespace Simulater
                 {
                     float rad = (float)((AnticipateTime - (note.appear_time - time)) * ((float)SlideNoteRadius / AnticipateTime));
                     float x = note.x - rad, y = note.y - rad, wid = (float)(rad * 2), hei = (float)(rad * 2);
-                    e.Graphics.DrawArc(new Pen(Color.Aqua, 3), note.x - SlideNoteRadius, note.y - SlideNoteRadius, (float)SlideNoteSize, (float)SlideNoteSize, 0, 360);
-                    if (wid != 0 && hei != 0) e.Graphics.DrawArc(new Pen(Color.Aquamarine, 3), x, y, wid, hei, 0, 360);
+                    using (Pen pen = new Pen(Color.Aqua, 3)) e.Graphics.DrawArc(pen, note.x - SlideNoteRadius, note.y - SlideNoteRadius, (float)SlideNoteSize, (float)SlideNoteSize, 0, 360);
+                    if (wid != 0 && hei != 0) using (Pen pen = new Pen(Color.Aquamarine, 3)) e.Graphics.DrawArc(pen, x, y, wid, hei, 0, 360);
                 }
                 else
                 {
@@ -291,8 +291,8 @@ namespace Simulater
                     float x3 = note.x - Nx2, y3 = note.y - Ny2;
                     float x4 = x3 + (Nx * pasttime / duringtime), y4 = y3 + (Ny * pasttime / duringtime);
 
-                    e.Graphics.DrawLine(new Pen(Color.Aqua, 3), x1, y1, x2, y2);
-                    e.Graphics.DrawLine(new Pen(Color.Aqua, 3), x3, y3, x4, y4);
+                    using (Pen pen = new Pen(Color.Aqua, 3)) e.Graphics.DrawLine(pen, x1, y1, x2, y2);
+                    using (Pen pen = new Pen(Color.Aqua, 3)) e.Graphics.DrawLine(pen, x3, y3, x4, y4);
                     if (time >= note.appear_time)
                     {
                         // The image moves along the path by the share of duringtime that has
