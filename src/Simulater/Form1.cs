@@ -172,8 +172,7 @@ namespace Simulater
                             if (mode == 2)
                             {
                                 Notes[i].type = "hold";
-                                float holdtime = float.Parse(numbers[4]);
-                                Notes[i].hold_time = holdtime;
+                                Notes[i].hold_time = float.Parse(numbers[4]);
                             }
                             if (mode == 3)
                             {
@@ -199,13 +198,13 @@ namespace Simulater
             // Measures count from 1, and 240/BPM is the length of one measure in seconds (four
             // beats). For example, at BPM 120, measure 3 with note 1 of 4 gives 2.25 × 2 = 4.5
             // seconds.
-            float smeasure = (measure - 1) + (float)note / (float)maxnote;
-            return smeasure * (((float)240) / BPM);
+            float smeasure = (measure - 1) + (float)note / maxnote;
+            return smeasure * (240 / BPM);
         }
 
         private void FrameTimer_Tick(object sender, EventArgs e)
         {
-            time = ((float)(Environment.TickCount - start)) / 1000;
+            time = (float)(Environment.TickCount - start) / 1000;
 
             // Refresh repaints right away, so every tick draws one frame at the new time.
             this.Refresh();
@@ -221,9 +220,9 @@ namespace Simulater
                     // The closing circle grows from radius 0 at 1.5 seconds before the note is due
                     // to the full radius when it is due. For example, with 0.75 seconds left the
                     // radius is 0.75 × 40 / 1.5 = 20.
-                    float rad = (float)((AnticipateTime - (note.appear_time - time)) * ((float)SimpleNoteRadius / AnticipateTime));
-                    float x = note.x - rad, y = note.y - rad, wid = (float)(rad * 2), hei = (float)(rad * 2);
-                    using (Pen pen = new Pen(Color.Yellow, 3)) e.Graphics.DrawArc(pen, note.x - SimpleNoteRadius, note.y - SimpleNoteRadius, (float)SimpleNoteSize, (float)SimpleNoteSize, 0, 360);
+                    float rad = (AnticipateTime - (note.appear_time - time)) * (SimpleNoteRadius / AnticipateTime);
+                    float x = note.x - rad, y = note.y - rad, wid = rad * 2, hei = rad * 2;
+                    using (Pen pen = new Pen(Color.Yellow, 3)) e.Graphics.DrawArc(pen, note.x - SimpleNoteRadius, note.y - SimpleNoteRadius, SimpleNoteSize, SimpleNoteSize, 0, 360);
                     // At the first instant the radius is 0, so this skips drawing an arc of zero
                     // size.
                     if (wid != 0 && hei != 0) using (Pen pen = new Pen(Color.Red, 3)) e.Graphics.DrawArc(pen, x, y, wid, hei, 0, 360);
@@ -239,7 +238,7 @@ namespace Simulater
                 // once the note is within AnticipateTime.
                 if (time < note.appear_time)        // 홀드 노트 전에 동그라미 일정하게 확대되는거
                 {
-                    float rad = (float)((AnticipateTime - (note.appear_time - time)) * ((float)(HoldNoteSize / 2) / AnticipateTime));
+                    float rad = (AnticipateTime - (note.appear_time - time)) * (HoldNoteSize / 2 / AnticipateTime);
                     float x = note.x - rad, y = note.y - rad, wid = rad * 2, hei = rad * 2;
 
                     using (Pen pen = new Pen(Color.GreenYellow, 3)) e.Graphics.DrawArc(pen, note.x - HoldNoteSize / 2, note.y - HoldNoteSize / 2, HoldNoteSize, HoldNoteSize, 0, 360);
@@ -263,9 +262,9 @@ namespace Simulater
                 if (note.appear_time > time + AnticipateTime) return;
                 if (note.appear_time > time)
                 {
-                    float rad = (float)((AnticipateTime - (note.appear_time - time)) * ((float)SlideNoteRadius / AnticipateTime));
-                    float x = note.x - rad, y = note.y - rad, wid = (float)(rad * 2), hei = (float)(rad * 2);
-                    using (Pen pen = new Pen(Color.Aqua, 3)) e.Graphics.DrawArc(pen, note.x - SlideNoteRadius, note.y - SlideNoteRadius, (float)SlideNoteSize, (float)SlideNoteSize, 0, 360);
+                    float rad = (AnticipateTime - (note.appear_time - time)) * (SlideNoteRadius / AnticipateTime);
+                    float x = note.x - rad, y = note.y - rad, wid = rad * 2, hei = rad * 2;
+                    using (Pen pen = new Pen(Color.Aqua, 3)) e.Graphics.DrawArc(pen, note.x - SlideNoteRadius, note.y - SlideNoteRadius, SlideNoteSize, SlideNoteSize, 0, 360);
                     if (wid != 0 && hei != 0) using (Pen pen = new Pen(Color.Aquamarine, 3)) e.Graphics.DrawArc(pen, x, y, wid, hei, 0, 360);
                 }
                 else
