@@ -72,13 +72,13 @@ namespace Simulater
             SetStyle(ControlStyles.UserPaint, true);
             SetStyle(ControlStyles.AllPaintingInWmPaint, true);
             String SongName, AudioName;
-            using (StreamReader file2 = new StreamReader("audiofilename.txt"))
+            using (StreamReader file = new StreamReader("audiofilename.txt"))
             {
-                AudioName = file2.ReadLine();
+                AudioName = file.ReadLine();
             }
-            using (StreamReader file2 = new StreamReader("songfilename.txt"))
+            using (StreamReader file = new StreamReader("songfilename.txt"))
             {
-                SongName = file2.ReadLine();
+                SongName = file.ReadLine();
             }
             audio = new System.Media.SoundPlayer(AudioName + ".wav");
             Notes = new Note[File.ReadAllLines(SongName + ".txt").Length];
@@ -95,18 +95,18 @@ namespace Simulater
                     while ((line = file.ReadLine()) != null)
                     {
                         string[] numbers = line.Split(' ');
-                        int a = int.Parse(numbers[0]);
-                        int b = int.Parse(numbers[1]);
-                        int c = int.Parse(numbers[2]);
-                        int d = int.Parse(numbers[3]);
-                        int e = int.Parse(numbers[4]);
+                        int measure = int.Parse(numbers[0]);
+                        int note = int.Parse(numbers[1]);
+                        int maxnote = int.Parse(numbers[2]);
+                        int x = int.Parse(numbers[3]);
+                        int y = int.Parse(numbers[4]);
                         int mode = int.Parse(numbers[5]);
                         // Every note is delayed by 1.3 seconds plus the chart's offset. Chart
                         // coordinates are scaled by 1.55 horizontally and 1.2 vertically to fit
                         // the window.
-                        Notes[i].appear_time = ConvertToSec(a, b, c) + 1.3f + offset;
-                        Notes[i].x = (int)(d * 1.55f);
-                        Notes[i].y = (int)(e * 1.2f);
+                        Notes[i].appear_time = ConvertToSec(measure, note, maxnote) + 1.3f + offset;
+                        Notes[i].x = (int)(x * 1.55f);
+                        Notes[i].y = (int)(y * 1.2f);
                         Notes[i].dispose_time = -10;
                         Notes[i].touched = false;
                         Notes[i].evaluated = false;
@@ -279,7 +279,7 @@ namespace Simulater
                     // the path when the note is due. After that point, clamping stops them at the
                     // next note.
                     float pasttime = (time - note.appear_time) + AnticipateTime;
-                    float angletime = pasttime - AnticipateTime;
+                    float passed_time = pasttime - AnticipateTime;
                     if (pasttime > duringtime) pasttime = duringtime;
 
                     // A vector of length SlideNoteRadius at right angles to the path. Adding and
@@ -297,7 +297,7 @@ namespace Simulater
                         // The image moves along the path by the share of duringtime that has
                         // passed since the note was due. It reaches the next note exactly at that
                         // note's appear_time.
-                        e.Graphics.DrawImage(SlideNote, note.x - SlideNoteRadius + Nx * angletime / duringtime, note.y - SlideNoteRadius + Ny * angletime / duringtime, SlideNoteSize, SlideNoteSize);
+                        e.Graphics.DrawImage(SlideNote, note.x - SlideNoteRadius + Nx * passed_time / duringtime, note.y - SlideNoteRadius + Ny * passed_time / duringtime, SlideNoteSize, SlideNoteSize);
                     }
                 }
             }
