@@ -315,7 +315,7 @@ namespace Simulater
             {
                 if (Notes[i].type == "simple")
                 {
-                    if (Notes[i].appear_time - AnticipateTime <= time && time <= Notes[i].appear_time + 1.5f) DrawNote(e, Notes[i]);
+                    if (Notes[i].appear_time - AnticipateTime <= time && time <= Notes[i].appear_time + AnticipateTime) DrawNote(e, Notes[i]);
                 }
                 if (Notes[i].type == "hold")
                 {
